@@ -228,12 +228,15 @@ namespace PolygonBuilder
 
         /// <summary>
         /// The resource and the named run both exist once the window has loaded. The documenter
-        /// writes nothing until XamlRun is set here.
+        /// writes nothing until XamlRun is set here. The first layout pass is over by now, so the
+        /// shape asks for one more, after which the documenter writes its markup.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             polyDoc = (PolyStarDocumenter)this.FindResource("polyDoc");
             polyDoc.XamlRun = xamlRun;
+            polyDoc.PolyStar = polyStar1;
+            polyStar1.InvalidateMeasure();
         }
     }
 }
