@@ -56,9 +56,13 @@ namespace PolygonBuilder
 
             set
             {
+                // The handler moves from the previous PolyStar to the one assigned now.
+                if (!IsEventUnattached)
+                {
+                    mPoly.LayoutUpdated -= new EventHandler(mPoly_LayoutUpdated);
+                    IsEventUnattached = true;
+                }
                 mPoly = value;
-                // The handler is attached only once, to the first PolyStar assigned; later
-                // assignments swap the reference without hooking the new object.
                 if (IsEventUnattached)
                 {
                     mPoly.LayoutUpdated += new EventHandler(mPoly_LayoutUpdated);
@@ -193,16 +197,20 @@ namespace PolygonBuilder
             catch (Exception e)
             {
                 System.Diagnostics.Debug.WriteLine(e.Message);
-                // Any parse or conversion failure is reported as true after the message is written
-                // to debug output.
-                return true;
+                // Any parse or conversion failure is reported as false (unchecked) after the message
+                // is written to debug output.
+                return false;
             }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The incoming value is ignored: a choice button that becomes checked writes back the
-            // option named by its parameter.
+            // A choice button that becomes checked writes back the option named by its parameter;
+            // one that becomes unchecked leaves the bound value as it is.
+            if (!true.Equals(value))
+            {
+                return Binding.DoNothing;
+            }
             T enumValue = (T)Enum.Parse(typeof(T), parameter.ToString(), true);
             return enumValue;
         }
