@@ -146,8 +146,7 @@ namespace PolygonBuilder
             {
                 // Each matrix row is one vertex: column 0 is X and column 1 is Y. Any further
                 // columns are ignored.
-                Point p = new Point(mat.Row(r)[0], mat.Row(r)[1]);
-                poly.Points.Add(p);
+                poly.Points.Add(new Point(mat.Row(r)[0], mat.Row(r)[1]));
             }
 
             // Only fill and stroke are copied, so the polygon markup shows just the points and
@@ -155,8 +154,7 @@ namespace PolygonBuilder
             poly.Fill = mPoly.Fill;
             poly.Stroke = mPoly.Stroke;
 
-            String s = XamlWriter.Save(poly);
-            return s;
+            return XamlWriter.Save(poly);
         }
 
         private String RemoveNamespaces(String orig)
@@ -164,8 +162,7 @@ namespace PolygonBuilder
             // The lazy quantifiers stop at the first '=' and the closing quote, so each xmlns
             // attribute is removed separately. For example, xmlns="a" xmlns:x="b" becomes two
             // spaces instead of one match across both.
-            System.Text.RegularExpressions.Regex replacement = new System.Text.RegularExpressions.Regex("xmlns.*?=\".*?\"");
-            return replacement.Replace(orig, "");
+            return System.Text.RegularExpressions.Regex.Replace(orig, "xmlns.*?=\".*?\"", "");
         }
     }
 
@@ -191,8 +188,7 @@ namespace PolygonBuilder
                 // Comparing the Int32 values lets the bound value be either the enum itself or its
                 // number.
                 T enumValue = (T)Enum.Parse(typeof(T), parameter.ToString(), true);
-                bool result = System.Convert.ToInt32(value) == System.Convert.ToInt32(enumValue);
-                return result;
+                return System.Convert.ToInt32(value) == System.Convert.ToInt32(enumValue);
             }
             catch (Exception e)
             {
@@ -211,8 +207,7 @@ namespace PolygonBuilder
             {
                 return Binding.DoNothing;
             }
-            T enumValue = (T)Enum.Parse(typeof(T), parameter.ToString(), true);
-            return enumValue;
+            return Enum.Parse(typeof(T), parameter.ToString(), true);
         }
 
         #endregion
